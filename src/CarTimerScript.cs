@@ -69,7 +69,8 @@ public class CarTimerScript : MonoBehaviour
 
             TimeOver();
         }
-        // Total is incremented right after completing, so this check cannot match on later frames.
+        // This completes the level once TimeOver has stopped the last car. Total is incremented
+        // right after completing, so this check cannot match on later frames.
         if (GameConstant.counter == Total && isTimeOver) 
 		{
 			gameComplete();
@@ -114,9 +115,6 @@ public class CarTimerScript : MonoBehaviour
 
 
                 
-                gameComplete();
-
-               
 
                 
             }
