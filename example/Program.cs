@@ -11,7 +11,6 @@ public static class Scenes
 {
     public static void Register()
     {
-        if (Engine.scenes.Count > 0) return;
         Engine.scenes.Add(("VehicleSelection", VehicleSelection));
         Engine.scenes.Add(("Level", Level));
     }
