@@ -78,7 +78,9 @@ public static class Scenes
         foreach (var (name, time) in new[] { ("car1", 100f), ("car2", 120f) })
         {
             var car = New(name);
-            Timed(car, time).cartimer = New("fill", car).AddComponent<Image>();
+            var timer = Timed(car, time);
+            timer.cartimer = New("fill", car).AddComponent<Image>();
+            timer.Total = 2;
         }
 
         var camViews = New("CamViews");
@@ -98,7 +100,7 @@ public static class Scenes
         Touchable("TimeBonus", "TimeBonus");
     }
 
-    /// <summary>A body with a collider, its timer text and CarTimerScript; the level has two timed cars.</summary>
+    /// <summary>A body with a collider, its timer text and CarTimerScript; only the level's two timed cars count to a Total.</summary>
     static CarTimerScript Timed(GameObject body, float time)
     {
         body.AddComponent<Rigidbody>();
@@ -106,7 +108,6 @@ public static class Scenes
         New("timeText", body).AddComponent<TextMesh>();
         var timer = body.AddComponent<CarTimerScript>();
         timer.TotalTime = time;
-        timer.Total = 2;
         timer.timeadded = 10;
         return timer;
     }

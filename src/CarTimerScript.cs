@@ -69,9 +69,10 @@ public class CarTimerScript : MonoBehaviour
 
             TimeOver();
         }
-        // This completes the level once TimeOver has stopped the last car. Total is incremented
-        // right after completing, so this check cannot match on later frames.
-        if (GameConstant.counter == Total && isTimeOver) 
+        // This completes the level once TimeOver has stopped the last car, unless the level has
+        // already ended, as a vehicle's timeout does. Total is incremented right after completing,
+        // so this check cannot match on later frames.
+        if (GameConstant.counter == Total && isTimeOver && !GamePlayScript.isGameComplete) 
 		{
 			gameComplete();
 
