@@ -27,7 +27,8 @@ public class GameFailScript : MonoBehaviour
 	void OnTriggerEnter(Collider col){
 
 		print("Enter Game Planer");
-		if(col.gameObject.tag == "Player"){
+		// Once the level has ended, completed or failed, the trigger fails nothing more.
+		if(col.gameObject.tag == "Player" && !GamePlayScript.isGameComplete){
 			print("GAMEEEEEE");
 			FindObjectOfType<GamePlayScript>().ShowGameOver();
 

@@ -313,6 +313,8 @@ public class JobTests
         Assert.False(On("FailedImg"));
         Run("trigger FailTrigger Vehicle1");
         Assert.True(On("FailedImg"));
+        var output = Run("trigger FailTrigger Vehicle1", "wait 4.1");
+        Assert.Equal(1, Count(output, "[ads] interstitial shown"));
     }
 
     [Fact]
