@@ -16,7 +16,8 @@ public class DestroyGiftScript : MonoBehaviour {
 
     void OnCollisionEnter(Collision other)
     {
-        if (other.gameObject.tag == "target")
+        // A bouncing gift touches the target again; only its first touch delivers it.
+        if (other.gameObject.tag == "target" && gift == null)
         {
             Invoke("ActiveFun",2);
             gift = other.gameObject;

@@ -244,7 +244,8 @@ public class JobTests
     public void A_gift_on_the_target_moves_on_to_the_next_ring_and_the_last_completes()
     {
         Level();
-        Run("click GamePlay ThrowGift_Fun", "wait 0", "collide Gift(Clone) Target", "wait 1.9");
+        // The gift bounces: its second touch delivers nothing more.
+        Run("click GamePlay ThrowGift_Fun", "wait 0", "collide Gift(Clone) Target", "collide Gift(Clone) Target", "wait 1.9");
         Assert.True(On("CamView1") && On("Ring1"));
         Run("wait 0.2");
         Assert.True(!On("CamView1") && !On("Ring1") && On("Ring2") && On("PreGift"));
