@@ -163,7 +163,7 @@ public class GamePlayScript : MonoBehaviour
     void Awake()
     {
         // The resource name must match exactly, including the trailing space.
-        GameObject obj = (MonoBehaviour.Instantiate(Resources.Load("santa fly env ", typeof(GameObject))) as GameObject);
+        Instantiate(Resources.Load("santa fly env ", typeof(GameObject)));
 
     }
 
