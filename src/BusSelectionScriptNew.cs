@@ -277,15 +277,15 @@ public class BusSelectionScriptNew : MonoBehaviour {
 	void BusStatus(int busNumber){
 		
 		if(busNumber != 1){
-			int isBusLocked = PlayerPrefs.GetInt("Bus" +busNumber + "Status");
+			int busStatus = PlayerPrefs.GetInt("Bus" +busNumber + "Status");
 			
-			if(isBusLocked == 0){
+			if(busStatus == 0){
 				
 				Locked.SetActive(true);
 				BuyButton.SetActive(true);
 				BusPriceText.text = busPrices[busNumber - 2] + " XPs";
 				
-			}else if(isBusLocked == 1){
+			}else if(busStatus == 1){
 				
 				HideLockAndResetPriceAfterInApp();
 				BusPriceText.text = "";
@@ -422,13 +422,13 @@ public class BusSelectionScriptNew : MonoBehaviour {
 		
 			
 		
-		int isBusLocked = PlayerPrefs.GetInt("Bus" +currentBus + "Status");
+		int busStatus = PlayerPrefs.GetInt("Bus" +currentBus + "Status");
 		
 		
 		
 		// Vehicle 1 is always selectable. The saved index is read back by GamePlayScript, which
 		// subtracts 1.
-		if(isBusLocked == 1 || currentBus == 1){
+		if(busStatus == 1 || currentBus == 1){
 			
 			PlayerPrefs.SetInt("SelectedBus" , currentBus );
 			
