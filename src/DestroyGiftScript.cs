@@ -10,8 +10,8 @@ public class DestroyGiftScript : MonoBehaviour {
     void Start()
     {
         complet = true;
-        CamViews = GameObject.Find("CamViews").gameObject;
-        Rings = GameObject.Find("Rings").gameObject;
+        CamViews = GameObject.Find("CamViews");
+        Rings = GameObject.Find("Rings");
     }
 
     void OnCollisionEnter(Collision other)
