@@ -32,7 +32,7 @@ public class BowlHandlerScript : MonoBehaviour {
 
 		print("Enter Last Pin");
 		// Only an object tagged LastPin completes the level.
-		if(other.GetComponent<Collider>().tag.Equals("LastPin")){
+		if(other.tag.Equals("LastPin")){
 			
 			print("Enter Last Pin asdasdasddadas");
 			FindObjectOfType<GamePlayScript>().ShowGameComplete();

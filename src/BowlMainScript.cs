@@ -19,7 +19,7 @@ public class BowlMainScript : MonoBehaviour
     /// </summary>
     void OnTriggerEnter(Collider other)
     {
-        if(other.gameObject.GetComponent<Collider>().tag.Equals("Player"))
+        if(other.tag.Equals("Player"))
         {
             GamePlayScript.count++;
             // Disabling the trigger keeps each object from counting the player more than once.

@@ -136,7 +136,7 @@ public class CarTimerScript : MonoBehaviour
     void OnTriggerEnter(Collider other)
     {
 
-        if (other.GetComponent<Collider>().tag.Equals("TimeBonus"))
+        if (other.tag.Equals("TimeBonus"))
         {
 
             AddTime();
