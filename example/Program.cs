@@ -62,7 +62,7 @@ public static class Scenes
         manager.AddComponent<VehicleStandardInput>();
         var vehicles = manager.AddComponent<MyVehicleManager>();
         vehicles.Vehicles = new GameObject[4];
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < vehicles.Vehicles.Length; i++)
         {
             var vehicle = vehicles.Vehicles[i] = New("Vehicle" + (i + 1), manager, tag: "Player");
             vehicle.AddComponent<VehicleController>();
